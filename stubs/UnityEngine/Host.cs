@@ -152,6 +152,7 @@ namespace UnityEngine
 			RunInvokes();
 			RunRoutines();
 			Each(Behaviours(), "LateUpdate");
+			GuiPass(EventType.Layout);
 			if (GUI.click != null) GuiPass(EventType.MouseUp);
 			GUI.click = null;
 			gui.Clear();

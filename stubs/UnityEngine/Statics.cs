@@ -51,7 +51,7 @@ namespace UnityEngine
 		public static void Quit() { Host.quitRequested = true; }
 	}
 
-	public enum EventType { MouseUp, Repaint }
+	public enum EventType { Layout, MouseUp, Repaint }
 
 	public class Event
 	{
@@ -60,8 +60,8 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Immediate mode: OnGUI runs each frame for Repaint, whose calls Host keeps; a click adds a
-	/// MouseUp pass first, in which the first enabled Button holding the click returns true.
+	/// Immediate mode: OnGUI runs each frame for Layout, then Repaint (whose calls Host keeps); a click
+	/// adds a MouseUp pass between them, in which the first enabled Button holding the click returns true.
 	/// </summary>
 	public static class GUI
 	{

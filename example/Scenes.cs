@@ -101,7 +101,7 @@ public static class Scenes
 		player.jump2Sound = Add<AudioSource>(ball);
 		player.timeSound = Add<AudioSource>(ball);
 		Make("character below point", 0, 1.1f, 0, parent: ball.transform);
-		GameObject shield = Make("Shield", 0, 1.5f, 0, parent: ball.transform);
+		GameObject shield = Make("Shield Mesh", 0, 1.5f, 0, parent: ball.transform);
 		Add<Renderer>(shield).enabled = false;
 		player.shieldObject = shield.transform;
 		player.shield2 = Make("Shield 2", 0, 1.5f, 0, parent: ball.transform);
@@ -112,7 +112,10 @@ public static class Scenes
 		player.teleportPreEffect = Effect("Teleport Pre Effect");
 		player.teleportPostEffect = Effect("Teleport Post Effect");
 		player.glassDestroyEffect = Effect("Glass Destroy Effect");
-		player.bombEffect = Effect("Bomb Effect");
+		GameObject bomb = Make("Bomb Effect");
+		Add<TimedObjectDestructor>(bomb).detachChildren = true;
+		Make("Bomb Smoke", parent: bomb.transform);
+		player.bombEffect = Prefab(bomb).transform;
 		player.endEff = Effect("End Effect");
 		GameObject death = Make("Death Effect");
 		Add<AudioSource>(death);
@@ -160,7 +163,9 @@ public static class Scenes
 		Add<SpaceShipScript>(Enemy("Space Ship", 100, -6, "Space Ship"));
 
 		Add<ParticleEff>(Make("Particles", 130, 15, 0));
-		Add<FollowTransform>(Make("Follower")).targetTransform = ball.transform;
+		FollowTransform follower = Add<FollowTransform>(Make("Follower"));
+		follower.targetTransform = ball.transform;
+		follower.faceForward = true;
 		GameObject group = Make("Bonus Group", 50, 3, 0);
 		Make("Bonus 1", 50, 3, 1, parent: group.transform);
 		Make("Bonus 2", 50, 3, -1, parent: group.transform);

@@ -54,8 +54,8 @@ public class GameManager : MonoBehaviour {
 		if (mainFloorList.Count > 12) {
 			for (int i = 0; i < tweenFloor && i < mainFloorList.Count; i++)
 			  {
-				Transform temp = mainFloorList[i];
-				mainFloorList.RemoveAt(i);
+				Transform temp = mainFloorList[0];
+				mainFloorList.RemoveAt(0);
 				if (  temp.gameObject.tag == "Teleport Main")
 				   {
 					Destroy(temp.gameObject);

@@ -93,6 +93,12 @@ namespace UnityEngine
 				double ex = Math.Asin(Math.Max(-1, Math.Min(1, -r12)));
 				double ey = Math.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y));
 				double ez = Math.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z));
+				if (Math.Abs(r12) > 0.9999)
+				{
+					// Gimbal lock: z is taken as 0 and y holds the whole turn.
+					ey = Math.Atan2(-2 * (x * z - w * y), 1 - 2 * (y * y + z * z));
+					ez = 0;
+				}
 				return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
 			}
 		}

@@ -62,7 +62,7 @@ public class TurretScriptEndless : MonoBehaviour
 
 	public virtual void OnDisable()
 	{
-		Holoville.HOTween.HOTween.Kill((object)this.gameObject.transform);
+		Holoville.HOTween.HOTween.Kill((object)this.gameObject.transform.GetChild(0));
 	}
 
 	public virtual void Main()

@@ -98,7 +98,6 @@ namespace UnityEngine
 		public Light light { get { return GetComponent<Light>(); } }
 		public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return owner.GetComponent(type); }
-		public Component GetComponent(string type) { return owner.GetComponent(type); }
 
 		/// <summary>A copy for Instantiate; MonoBehaviour copies its serialized (public) fields only.</summary>
 		internal virtual Component Copy() { return (Component)MemberwiseClone(); }

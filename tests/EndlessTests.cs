@@ -11,8 +11,6 @@ public class EndlessTests
 {
 	static readonly string[] Pooled = { "Soldier Group(Clone)", "Turret(Clone)", "Space Ship(Clone)" };
 
-	static void Start(string scene, Action prefs) { Host.Reset(); Scenes.Register(); prefs(); Host.Load(scene); }
-
 	/// <summary>Past the 3 s countdown, then holds the upper half of the right pad (+x).</summary>
 	static Transform Run(int frames)
 	{
@@ -43,7 +41,7 @@ public class EndlessTests
 	[Fact]
 	public void EndlessFromTheMainMenuRunsAndItsScoreAndCoinsReachTheMenuBoard()
 	{
-		Start("Main Menu", () =>
+		Play.Start("Main Menu", () =>
 		{
 			PlayerPrefs.SetInt("Coin Count", 7);
 			SafePlayerPrefsX.SetStringArray("Scores", new[] { "50.0", "20.0", "0", "0", "0", "0", "0", "0", "0" });
@@ -196,7 +194,7 @@ public class EndlessTests
 	[Theory, InlineData(0), InlineData(1)]
 	public void EnemyJumpAndPickupSoundsPlayOnlyWhenSoundIsOn(int sound)
 	{
-		Start("Endless", () => PlayerPrefs.SetInt("Sound", sound));
+		Play.Start("Endless", () => PlayerPrefs.SetInt("Sound", sound));
 		Host.Hold(1044, 300);
 		var played = new HashSet<string>();
 		for (int f = 0; f < 1400; f++, Play.Frames(1))
@@ -228,7 +226,7 @@ public class EndlessTests
 	[Fact]
 	public void PauseReplayPutsTheRunsScoreInItsRowAndRestartsEndless()
 	{
-		Start("Endless", () => SafePlayerPrefsX.SetStringArray("Scores", new[] { "90.0", "80.0", "70.0", "60.0", "50.0", "40.0", "20.0", "10.0", "5.0" }));
+		Play.Start("Endless", () => SafePlayerPrefsX.SetStringArray("Scores", new[] { "90.0", "80.0", "70.0", "60.0", "50.0", "40.0", "20.0", "10.0", "5.0" }));
 		Run(300);
 		Host.Release();
 		PauseButton();

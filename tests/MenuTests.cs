@@ -90,12 +90,6 @@ public class MenuTests
 		Assert.True(Play.Shows("musicImg"));
 	}
 
-	static void Press(Host.GuiCall c)
-	{
-		Host.Click(c.rect.x + c.rect.width / 2, c.rect.y + c.rect.height / 2);
-		Play.Frames(2);
-	}
-
 	[Fact]
 	public void InfoBoxStaysUntilTheNextPressAndTheButtonsWaitAfterClosing()
 	{
@@ -106,13 +100,13 @@ public class MenuTests
 		Play.Frames(60);
 		Assert.Contains(Host.Gui, c => c.kind == "Box" && c.content.Contains("Sam Rivers"));
 		Assert.False(Play.Shows("playTexture"));
-		Press(info);
+		Play.Press(info.rect);
 		Assert.True(Play.Shows("playTexture"));
 		Assert.DoesNotContain(Host.Gui, c => c.kind == "Box");
-		Press(scores);
+		Play.Press(scores.rect);
 		Assert.DoesNotContain(Host.Gui, c => c.kind == "Box");
 		Play.Frames(20);
-		Press(scores);
+		Play.Press(scores.rect);
 		Assert.True(Play.Shows("highScoreTxtr"));
 	}
 

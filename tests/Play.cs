@@ -7,11 +7,12 @@ using Xunit;
 
 static class Play
 {
-	/// <summary>A fresh run (empty prefs) starting at the scene.</summary>
-	public static void Start(string scene)
+	/// <summary>A fresh run (empty prefs, or those the action sets) starting at the scene.</summary>
+	public static void Start(string scene, System.Action prefs = null)
 	{
 		Host.Reset();
 		Scenes.Register();
+		if (prefs != null) prefs();
 		Host.Load(scene);
 	}
 
@@ -25,9 +26,10 @@ static class Play
 	public static bool Shows(string content) { return Drawn(content) != null; }
 
 	/// <summary>Clicks the middle of what was drawn with that texture or text; the click takes two frames.</summary>
-	public static void Click(string content)
+	public static void Click(string content) { Press(Drawn(content).rect); }
+
+	public static void Press(Rect r)
 	{
-		Rect r = Drawn(content).rect;
 		Host.Click(r.x + r.width / 2, r.y + r.height / 2);
 		Host.Frames(2);
 	}

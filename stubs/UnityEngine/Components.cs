@@ -105,10 +105,10 @@ namespace UnityEngine
 			Collider ground = null;
 			float top = float.MinValue;
 			isGrounded = false;
-			foreach (Collider c in Host.Colliders())
+			List<Collider> colliders = Host.Colliders();
+			foreach (Collider c in colliders)
 			{
-				if (c.gameObject == gameObject) continue;
-				if (c.isTrigger || motion.y >= 0) continue;
+				if (c.isTrigger || motion.y >= 0 || c.gameObject == gameObject) continue;
 				Vector3 p = c.transform.position, s = c.transform.size;
 				float cTop = p.y + s.y / 2;
 				if (Math.Abs(end.x - p.x) * 2 > s.x || Math.Abs(end.z - p.z) * 2 > s.z) continue;
@@ -122,7 +122,7 @@ namespace UnityEngine
 			me.position = end;
 			if (ground != null)
 				Host.Send(gameObject, "OnControllerColliderHit", new ControllerColliderHit { collider = ground });
-			foreach (Collider c in Host.Colliders())
+			foreach (Collider c in colliders)
 			{
 				if (!c.isTrigger || c.gameObject == gameObject) continue;
 				bool now = c.Overlaps(me);

@@ -297,7 +297,7 @@ namespace UnityEngine
 			return objects.FirstOrDefault(g => g.activeInHierarchy && match(g));
 		}
 
-		internal static IEnumerable<Collider> Colliders()
+		internal static List<Collider> Colliders()
 		{
 			return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider>().ToList();
 		}

@@ -28,7 +28,7 @@ public class LevelSelectMenu : MonoBehaviour
 	private int levelCount = 50;
 	private string[] levelMenuArr;
 		
-	public LevelSelectMenu()
+	public virtual void Awake()
 	{
 		screenMidX = Screen.width * 0.5f;
 		screenMidY = Screen.height * 0.5f;

@@ -84,7 +84,7 @@ public class MainMenuScene : MonoBehaviour
 	public Texture2D moreAppsTexture;
 	
 	
-	public MainMenuScene()
+	public virtual void Awake()
 	{
 		levelCount = 50;
 		

@@ -135,7 +135,7 @@ public class MyJoystick : MonoBehaviour
 			
 			touchPosGui.pixelInset = touchPosGuiDefaultPos;
 			
-			((CamModeScript) GameObject.FindGameObjectWithTag("CamMode").GetComponent("CamModeScript")).ChangeJoystickPos();
+			GameObject.FindGameObjectWithTag("CamMode").GetComponent<CamModeScript>().ChangeJoystickPos();
 			
 			if(Application.loadedLevelName=="Endless")
 				((PlayerEndless) GameObject.FindGameObjectWithTag("Player").GetComponent("PlayerEndless")).ChangeJoystickPos();
@@ -161,7 +161,7 @@ public class MyJoystick : MonoBehaviour
 			
 			touchPosGui.pixelInset = touchPosGuiDefaultPos;
 			
-			((CamModeScript) GameObject.FindGameObjectWithTag("CamMode").GetComponent("CamModeScript")).ChangeJoystickPos();
+			GameObject.FindGameObjectWithTag("CamMode").GetComponent<CamModeScript>().ChangeJoystickPos();
 			
 			if(Application.loadedLevelName=="Endless")
 				((PlayerEndless) GameObject.FindGameObjectWithTag("Player").GetComponent("PlayerEndless")).ChangeJoystickPos();

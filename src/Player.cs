@@ -1322,6 +1322,9 @@ public class Player : MonoBehaviour
             case 8:
                 playerStates ["D Left Accel"] = true;
                 break;
+            case 9:
+                playerStates ["Random Accel"] = true;
+                break;
         }
         
         trail.enabled = true;
@@ -1336,8 +1339,8 @@ public class Player : MonoBehaviour
             	yield return null;
         }
 
-        // All eight directional flags are cleared together, so the first accel to finish unblocks
-        // every direction tile.
+        // All nine accel flags are cleared together, so the first accel to finish unblocks
+        // every accel tile.
         accelValues = new [] {0, 0};
 
         playerStates ["Back Accel"] = false;
@@ -1348,6 +1351,7 @@ public class Player : MonoBehaviour
         playerStates ["D Forward Accel"] = false;
         playerStates ["D Right Accel"] = false;
         playerStates ["D Left Accel"] = false;
+        playerStates ["Random Accel"] = false;
         
         trail.enabled = false;
     }
@@ -1879,16 +1883,16 @@ public class Player : MonoBehaviour
  	       				string strTg;
  	       		
 					 	print("3");
-					 	int i = 0;
-					 	while(i < gmManager.mainFloorList.Count)
+					 	int i = -1;
+					 	while(i < gmManager.mainFloorList.Count - 1)
 					 	{
 					 		i++;
 							
 							strTg = gmManager.mainFloorList[i].tag;
 							
 			 	       		// Picks the first Floor, Glass or Destroyed tile more than 2 units
-			 	       		// ahead of the ball in x. The ball is placed on its x and z, 2.8 units
-			 	       		// above it.
+			 	       		// ahead of the ball in x, else the last tile. The ball is placed on its x
+			 	       		// and z, 2.8 units above it.
 			 	       		if(
 				            		gmManager.mainFloorList[i].position.x > myTransform.position.x + 2 
 				        	   		&&  (strTg == "Floor" || strTg == "Glass" || strTg == "Destroyed")

@@ -49,10 +49,10 @@ public class SectionSelectMenu : MonoBehaviour
 	private string[] levelMenuArr;
 
 	/// <summary>
-	/// Layout is fixed from the screen size when the component is created. On a 1000x500 screen the
+	/// Layout is fixed from the screen size when the component awakes. On a 1000x500 screen the
 	/// sections are 200x250 at x 100, 400 and 700, y 125, with a 100x125 badge at (150, 229).
 	/// </summary>
-	public SectionSelectMenu()
+	public virtual void Awake()
 	{
 		this.sectionWidth = Screen.width / 5;
 		this.sectionHeight = Screen.height / 2;

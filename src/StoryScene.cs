@@ -26,7 +26,7 @@ public class StoryScene : MonoBehaviour
 
 	private Rect imageRect;
 
-	public StoryScene()
+	public virtual void Awake()
 	{
 		// The button is twice the back button's size: on a 1000-wide screen it is 200x100, placed
 		// 10 px in from the bottom-right corner.

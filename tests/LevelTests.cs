@@ -284,14 +284,14 @@ public class LevelTests : System.IDisposable
 	}
 
 	[Fact]
-	public void FallingBehindTheFallingFloorRespawnsOnATileAheadPastTheNextToTumble()
+	public void FallingBehindTheFallingFloorRespawnsOnTheFirstFloorTileAhead()
 	{
 		Start(fallingFloor: true);
 		Land("Floor", 4);
 		Seconds(3);
 		ball.position = new Vector3(4, -11, 0);
 		Seconds(2.1f);
-		Transform next = Play.Get<GameManager>("Directional Light").mainFloorList.Skip(1).First(t => t.position.x > 6);
+		Transform next = Play.Get<GameManager>("Directional Light").mainFloorList.First(t => t.position.x > 6);
 		Assert.Equal(next.position.x, ball.position.x);
 		Assert.Equal(next.position.y + 2.8f, ball.position.y, 3);
 	}

@@ -6,6 +6,15 @@ public class MenuTests
 {
 	static string Scene { get { return Application.loadedLevelName; } }
 
+	/// <summary>ToLoad names the scene, and the next frame goes through "Loading Scene" to it.</summary>
+	static void LoadsThroughTheLoadingScene(string scene)
+	{
+		Assert.Equal(scene, PlayerPrefs.GetString("ToLoad", ""));
+		Play.Frames(1);
+		Assert.True(Play.Logged("[load] Loading Scene"));
+		Assert.Equal(scene, Scene);
+	}
+
 	static void Entries(params int[] passed)
 	{
 		string[] levels = SafePlayerPrefsX.GetStringArray("LevelSelectMenu", "0,0,0,0,0", 50);
@@ -134,10 +143,7 @@ public class MenuTests
 		Play.Start("Main Menu");
 		Play.Frames(2);
 		Play.Click("endlessTexture");
-		Assert.Equal("Endless", PlayerPrefs.GetString("ToLoad", ""));
-		Play.Frames(1);
-		Assert.True(Play.Logged("[load] Loading Scene"));
-		Assert.Equal("Endless", Scene);
+		LoadsThroughTheLoadingScene("Endless");
 	}
 
 	[Fact]
@@ -248,10 +254,7 @@ public class MenuTests
 		Assert.Equal("Level Select Menu 1", Scene);
 		Assert.False(PlayerPrefs.HasKey("ToLoad"));
 		Play.Click("\"2\"");
-		Assert.Equal("Level 2", PlayerPrefs.GetString("ToLoad", ""));
-		Play.Frames(1);
-		Assert.True(Play.Logged("[load] Loading Scene"));
-		Assert.Equal("Level 2", Scene);
+		LoadsThroughTheLoadingScene("Level 2");
 	}
 
 	[Fact]
@@ -260,10 +263,7 @@ public class MenuTests
 		Play.Start("Level Select Menu 2");
 		Play.Frames(1);
 		Play.Click("backButton");
-		Assert.Equal("Section Select Menu", PlayerPrefs.GetString("ToLoad", ""));
-		Play.Frames(1);
-		Assert.True(Play.Logged("[load] Loading Scene"));
-		Assert.Equal("Section Select Menu", Scene);
+		LoadsThroughTheLoadingScene("Section Select Menu");
 	}
 
 	[Fact]

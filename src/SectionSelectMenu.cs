@@ -62,9 +62,9 @@ public class SectionSelectMenu : MonoBehaviour
 		this.stateHeight = this.sectionHeight / 2;
 		this.stateX = this.sectionX + this.sectionWidth / 2 - this.stateWidth / 2;
 		// The badge is centred at two thirds of the section's height: 125 + 250/1.5 - 62.5 = 229.
-		this.stateY = (int)((float)this.sectionY + (float)this.sectionHeight / 1.5f - (float)this.stateHeight / 2);
-		this.backButtonWidth = (int)((float)Screen.width * 0.1f);
-		this.backButtonHeight = (int)((float)Screen.width * 0.05f);
+		this.stateY = (int)(this.sectionY + this.sectionHeight / 1.5f - (float)this.stateHeight / 2);
+		this.backButtonWidth = (int)(Screen.width * 0.1f);
+		this.backButtonHeight = (int)(Screen.width * 0.05f);
 		this.backButtonX = Screen.width - this.backButtonWidth - 10;
 		this.backButtonY = Screen.height - this.backButtonHeight - 10;
 		this.levelCount = 50;
@@ -84,8 +84,8 @@ public class SectionSelectMenu : MonoBehaviour
 		GUI.skin = this.guiSkin;
 		// Each texture is drawn first, and then an empty button is placed over the same rect, so
 		// the texture is what shows and the button only catches the click.
-		GUI.DrawTexture(new Rect((float)this.backButtonX, (float)this.backButtonY, (float)this.backButtonWidth, (float)this.backButtonHeight), this.backButton);
-		if (GUI.Button(new Rect((float)this.backButtonX, (float)this.backButtonY, (float)this.backButtonWidth, (float)this.backButtonHeight), string.Empty))
+		GUI.DrawTexture(new Rect(this.backButtonX, this.backButtonY, this.backButtonWidth, this.backButtonHeight), this.backButton);
+		if (GUI.Button(new Rect(this.backButtonX, this.backButtonY, this.backButtonWidth, this.backButtonHeight), string.Empty))
 		{
 			Application.LoadLevel("Main Menu");
 		}
@@ -95,55 +95,55 @@ public class SectionSelectMenu : MonoBehaviour
 		string[] section1State = this.levelMenuArr[14].Split(new char[] { ',' });
 		string[] section2State = this.levelMenuArr[29].Split(new char[] { ',' });
 		string[] section3State = this.levelMenuArr[49].Split(new char[] { ',' });
-		GUI.DrawTexture(new Rect((float)this.sectionX, (float)this.sectionY, (float)this.sectionWidth, (float)this.sectionHeight), this.section1Txtr);
-		if (GUI.Button(new Rect((float)this.sectionX, (float)this.sectionY, (float)this.sectionWidth, (float)this.sectionHeight), string.Empty))
+		GUI.DrawTexture(new Rect(this.sectionX, this.sectionY, this.sectionWidth, this.sectionHeight), this.section1Txtr);
+		if (GUI.Button(new Rect(this.sectionX, this.sectionY, this.sectionWidth, this.sectionHeight), string.Empty))
 		{
 			Application.LoadLevel("Level Select Menu 1");
 		}
 		// Section 1 is always selectable; it only gains the passed badge.
 		if (section1State[1] == "1")
 		{
-			GUI.DrawTexture(new Rect((float)this.stateX, (float)this.stateY, (float)this.stateWidth, (float)this.stateHeight), this.passedTxtr);
+			GUI.DrawTexture(new Rect(this.stateX, this.stateY, this.stateWidth, this.stateHeight), this.passedTxtr);
 		}
-		GUI.DrawTexture(new Rect((float)this.sectionX + (float)this.sectionWidth * 1.5f, (float)this.sectionY, (float)this.sectionWidth, (float)this.sectionHeight), this.section2Txtr);
+		GUI.DrawTexture(new Rect(this.sectionX + this.sectionWidth * 1.5f, this.sectionY, this.sectionWidth, this.sectionHeight), this.section2Txtr);
 		// Section 2 gets a button only after section 1 is passed; otherwise it shows the lock. A
 		// flag that is neither "1" nor "0" leaves it with no button and no badge.
 		if (section1State[1] == "1")
 		{
-			if (GUI.Button(new Rect((float)this.sectionX + (float)this.sectionWidth * 1.5f, (float)this.sectionY, (float)this.sectionWidth, (float)this.sectionHeight), string.Empty))
+			if (GUI.Button(new Rect(this.sectionX + this.sectionWidth * 1.5f, this.sectionY, this.sectionWidth, this.sectionHeight), string.Empty))
 			{
 				Application.LoadLevel("Level Select Menu 2");
 			}
 			if (section2State[1] == "1")
 			{
-				GUI.DrawTexture(new Rect((float)this.stateX + (float)this.sectionWidth * 1.5f, (float)this.stateY, (float)this.stateWidth, (float)this.stateHeight), this.passedTxtr);
+				GUI.DrawTexture(new Rect(this.stateX + this.sectionWidth * 1.5f, this.stateY, this.stateWidth, this.stateHeight), this.passedTxtr);
 			}
 		}
 		else if (section1State[1] == "0")
 		{
-			GUI.DrawTexture(new Rect((float)this.stateX + (float)this.sectionWidth * 1.5f, (float)this.stateY, (float)this.stateWidth, (float)this.stateHeight), this.lockTxtr);
+			GUI.DrawTexture(new Rect(this.stateX + this.sectionWidth * 1.5f, this.stateY, this.stateWidth, this.stateHeight), this.lockTxtr);
 		}
-		GUI.DrawTexture(new Rect((float)(this.sectionX + this.sectionWidth * 3), (float)this.sectionY, (float)this.sectionWidth, (float)this.sectionHeight), this.section3Txtr);
+		GUI.DrawTexture(new Rect(this.sectionX + this.sectionWidth * 3, this.sectionY, this.sectionWidth, this.sectionHeight), this.section3Txtr);
 		// Section 3 unlocks on section 2's flag. Once it is unlocked it shows passed or open, and
 		// a flag of any other value shows no badge.
 		if (section2State[1] == "1")
 		{
-			if (GUI.Button(new Rect((float)(this.sectionX + this.sectionWidth * 3), (float)this.sectionY, (float)this.sectionWidth, (float)this.sectionHeight), string.Empty))
+			if (GUI.Button(new Rect(this.sectionX + this.sectionWidth * 3, this.sectionY, this.sectionWidth, this.sectionHeight), string.Empty))
 			{
 				Application.LoadLevel("Level Select Menu 3");
 			}
 			if (section3State[1] == "1")
 			{
-				GUI.DrawTexture(new Rect((float)(this.stateX + this.sectionWidth * 3), (float)this.stateY, (float)this.stateWidth, (float)this.stateHeight), this.passedTxtr);
+				GUI.DrawTexture(new Rect(this.stateX + this.sectionWidth * 3, this.stateY, this.stateWidth, this.stateHeight), this.passedTxtr);
 			}
 			else if (section3State[1] == "0")
 			{
-				GUI.DrawTexture(new Rect((float)(this.stateX + this.sectionWidth * 3), (float)this.stateY, (float)this.stateWidth, (float)this.stateHeight), this.openTxtr);
+				GUI.DrawTexture(new Rect(this.stateX + this.sectionWidth * 3, this.stateY, this.stateWidth, this.stateHeight), this.openTxtr);
 			}
 		}
 		else if (section2State[1] == "0")
 		{
-			GUI.DrawTexture(new Rect((float)(this.stateX + this.sectionWidth * 3), (float)this.stateY, (float)this.stateWidth, (float)this.stateHeight), this.lockTxtr);
+			GUI.DrawTexture(new Rect(this.stateX + this.sectionWidth * 3, this.stateY, this.stateWidth, this.stateHeight), this.lockTxtr);
 		}
 	}
 

@@ -52,8 +52,8 @@ public class SoldierEndless : MonoBehaviour
 		}
 		this.deltaTime = Time.deltaTime;
 		this.currentTime = Time.time;
-		rhs = Quaternion.LookRotation(PlayerEndless.playerStaticTransform.position - this.thisTransform.position) * Quaternion.Euler((float)0, (float)180, (float)0);
-		this.thisTransform.rotation = Quaternion.Lerp(this.thisTransform.rotation, rhs, (float)this.rotationSpeed * this.deltaTime);
+		rhs = Quaternion.LookRotation(PlayerEndless.playerStaticTransform.position - this.thisTransform.position) * Quaternion.Euler(0, 180, 0);
+		this.thisTransform.rotation = Quaternion.Lerp(this.thisTransform.rotation, rhs, this.rotationSpeed * this.deltaTime);
 		if (this.currentTime <= this.time + this.callTimePrivate)
 		{
 			return;

@@ -48,22 +48,22 @@ public class SpaceShipScriptEndless : MonoBehaviour
 		// -z, back and forth forever.
 		if (z < -4)
 		{
-			tweenParms.Prop("position", new Vector3(0, 0, (float)UnityEngine.Random.Range(15, 20)), true);
+			tweenParms.Prop("position", new Vector3(0, 0, UnityEngine.Random.Range(15, 20)), true);
 		}
 		else
 		{
-			tweenParms.Prop("position", new Vector3(0, 0, (float)UnityEngine.Random.Range(-15, -20)), true);
+			tweenParms.Prop("position", new Vector3(0, 0, UnityEngine.Random.Range(-15, -20)), true);
 		}
 		tweenParms.Ease(EaseType.EaseInOutSine);
 		tweenParms.Loops(-1, LoopType.Yoyo);
-		HOTween.To((object)this.gameObject.transform, PlayerEndless.spaceTweenTime, tweenParms);
+		HOTween.To(this.gameObject.transform, PlayerEndless.spaceTweenTime, tweenParms);
 		this.InvokeRepeating("DistanceControl", 1, 1);
 	}
 
 	public virtual void OnDisable()
 	{
 		// Kills the tween so a pooled ship does not carry it into its next use.
-		Holoville.HOTween.HOTween.Kill((object)this.gameObject.transform);
+		Holoville.HOTween.HOTween.Kill(this.gameObject.transform);
 	}
 
 	public virtual void Main()

@@ -56,7 +56,7 @@ public class SpidBotScript : MonoBehaviour
 				this.animated = true;
 			}
 			// Walks along its own -right axis at moveSpeed units per second.
-			this.thisTransform.position += (float)this.moveSpeed * Time.deltaTime * -this.thisTransform.right;
+			this.thisTransform.position += this.moveSpeed * Time.deltaTime * -this.thisTransform.right;
 			// Shoots every callTime seconds, but only while it is still more than 10 units ahead.
 			// time starts at 0, so the first shot can come on the first frame in range.
 			if ((this.currentTime = Time.time) > this.time + this.callTime && x > 10)

@@ -30,8 +30,8 @@ public class StoryScene : MonoBehaviour
 	{
 		// The button is twice the back button's size: on a 1000-wide screen it is 200x100, placed
 		// 10 px in from the bottom-right corner.
-		this.nextButtonWidth = (int)((float)Screen.width * 0.1f * 2);
-		this.nextButtonHeight = (int)((float)Screen.width * 0.05f * 2);
+		this.nextButtonWidth = (int)(Screen.width * 0.1f * 2);
+		this.nextButtonHeight = (int)(Screen.width * 0.05f * 2);
 		this.nextButtonX = Screen.width - this.nextButtonWidth - 10;
 		this.nextButtonY = Screen.height - this.nextButtonHeight - 10;
 	}
@@ -81,8 +81,8 @@ public class StoryScene : MonoBehaviour
 	public virtual void OnGUI()
 	{
 		GUI.skin = this.guiSkin;
-		GUI.DrawTexture(new Rect((float)this.nextButtonX, (float)this.nextButtonY, (float)this.nextButtonWidth, (float)this.nextButtonHeight), this.nextButton);
-		if (GUI.Button(new Rect((float)this.nextButtonX, (float)this.nextButtonY, (float)this.nextButtonWidth, (float)this.nextButtonHeight), string.Empty))
+		GUI.DrawTexture(new Rect(this.nextButtonX, this.nextButtonY, this.nextButtonWidth, this.nextButtonHeight), this.nextButton);
+		if (GUI.Button(new Rect(this.nextButtonX, this.nextButtonY, this.nextButtonWidth, this.nextButtonHeight), string.Empty))
 		{
 			// Each click advances one image, and the click after the third image ends the story.
 			this.imageOrder++;

@@ -45,24 +45,24 @@ public class TurretScriptEndless : MonoBehaviour
 		// Range(0, 2) yields 0 or 1, so each spawn spins one way or the other with equal odds.
 		if (UnityEngine.Random.Range(0, 2) != 0)
 		{
-			tweenParms.Prop("rotation", new Vector3(0, (float)360, 0), true);
+			tweenParms.Prop("rotation", new Vector3(0, 360, 0), true);
 		}
 		else
 		{
-			tweenParms.Prop("rotation", new Vector3(0, (float)(-360), 0), true);
+			tweenParms.Prop("rotation", new Vector3(0, -360, 0), true);
 		}
 		tweenParms.Ease(EaseType.Linear);
 		tweenParms.Loops(-1, LoopType.Restart);
 		// Only the first child spins; the root keeps its placement. The spin loops forever at a
 		// constant rate.
-		HOTween.To((object)this.gameObject.transform.GetChild(0), PlayerEndless.turretTweenTime, tweenParms);
+		HOTween.To(this.gameObject.transform.GetChild(0), PlayerEndless.turretTweenTime, tweenParms);
 		// OnEnable restarts polling after each reuse, since DistanceControl cancels it on release.
 		this.InvokeRepeating("DistanceControl", 1, 1);
 	}
 
 	public virtual void OnDisable()
 	{
-		Holoville.HOTween.HOTween.Kill((object)this.gameObject.transform.GetChild(0));
+		Holoville.HOTween.HOTween.Kill(this.gameObject.transform.GetChild(0));
 	}
 
 	public virtual void Main()

@@ -37,9 +37,8 @@ public class MyJoystick2 : MonoBehaviour
 		
 		// Alpha 0 makes the full-screen texture invisible while HitTest still reports touches on
 		// it.
-		int localVal = 0;
 		Color guiColor = gui.color;
-		guiColor.a = localVal;
+		guiColor.a = 0;
 		gui.color = guiColor;
 	}
 	

@@ -21,14 +21,12 @@ using Random = UnityEngine.Random;
 		/// Runs in LateUpdate so it follows the player after the player has moved this frame.
 		/// </summary>
 		public virtual void LateUpdate (){
-				var newPos = playerTransform.position.x+130;
 				var tempVect = thisTransform.position;
-				tempVect.x=newPos;
+				tempVect.x=playerTransform.position.x+130;
 				thisTransform.position=tempVect;
 				
-				newPos=playerTransform.position.z;
 				tempVect = thisTransform.position;
-				tempVect.z=newPos;
+				tempVect.z=playerTransform.position.z;
 				thisTransform.position=tempVect;
 		}
 }

@@ -1372,12 +1372,9 @@ public class Player : MonoBehaviour
         
         Instantiate(biggerSmallerEffect, hit.position, hit.rotation);
         
-        float tmpValue;
-        tmpValue = biggerTime;
-        
         float tmpTime = Time.time;
         
-        while(!playerIsDeath && Time.time <= tmpTime + tmpValue)
+        while(!playerIsDeath && Time.time <= tmpTime + biggerTime)
         	yield return null;
         
         myTransform.localScale -= defScale * biggerRatio;
@@ -1399,11 +1396,9 @@ public class Player : MonoBehaviour
         myTransform.localScale -= defScale * smallerRatio * 2.5f;
         Instantiate(biggerSmallerEffect, hit.position, hit.rotation);
              
-        float tmpValue;
-        tmpValue = smallerTime;
         float tmpTime = Time.time;
         
-        while(!playerIsDeath && Time.time <= tmpTime + tmpValue)
+        while(!playerIsDeath && Time.time <= tmpTime + smallerTime)
         	yield return null;
         
         myTransform.localScale += defScale * smallerRatio * 2.5f;
@@ -1423,12 +1418,9 @@ public class Player : MonoBehaviour
         directionalLight.light.enabled = false;
         playerLight.light.enabled = true;
         
-        float tmpValue;
-        tmpValue = darkerTime;
-        
         float tmpTime = Time.time;
         
-        while(!playerIsDeath && Time.time <= tmpTime + tmpValue)
+        while(!playerIsDeath && Time.time <= tmpTime + darkerTime)
         	yield return null;
         
         RenderSettings.ambientLight = ambientLight;
@@ -1456,11 +1448,9 @@ public class Player : MonoBehaviour
         gravity += defGravity;
         jumpSpeed += defJumpSpeed/2;
        
-        float tmpValue;
-        tmpValue = fasterTime;
         float tmpTime = Time.time;
         
-        while(!playerIsDeath && Time.time <= (tmpTime + tmpValue))
+        while(!playerIsDeath && Time.time <= (tmpTime + fasterTime))
         	yield return null;
         
         speed -= defSpeed;
@@ -1483,11 +1473,9 @@ public class Player : MonoBehaviour
         speed -= defSpeed/1.75f;
         gravity -= defGravity;
         jumpSpeed -= defJumpSpeed/2;
-        float tmpValue;
-        tmpValue = slowerTime;
         float tmpTime = Time.time;
         
-        while(!playerIsDeath && Time.time <= (tmpTime + tmpValue))
+        while(!playerIsDeath && Time.time <= (tmpTime + slowerTime))
         	yield return null;
         
         speed += defSpeed/1.75f;
@@ -1512,12 +1500,9 @@ public class Player : MonoBehaviour
         
         Instantiate(freezeEffect, myTransform.position, myTransform.rotation);
         
-        float tmpValue;
-        tmpValue = freezeTime;
-        
         float tmpTime = Time.time;
         
-        while(!playerIsDeath && Time.time <= (tmpTime + tmpValue))
+        while(!playerIsDeath && Time.time <= (tmpTime + freezeTime))
         	yield return null;
         
         if(hit)
@@ -1538,12 +1523,9 @@ public class Player : MonoBehaviour
         
         jumpSpeed -= lowJumpRatio;
         
-        float tmpValue;
-        tmpValue = lowJumpTime;
-        
         float tmpTime = Time.time;
         
-        while(!playerIsDeath && Time.time <= (tmpTime + tmpValue))
+        while(!playerIsDeath && Time.time <= (tmpTime + lowJumpTime))
         	yield return null;       
         
         jumpSpeed += lowJumpRatio;
@@ -1560,11 +1542,9 @@ public class Player : MonoBehaviour
         
         jumpSpeed += highJumpRatio;
 
-        float tmpValue;
-        tmpValue = highJumpTime;
         float tmpTime = Time.time;
         
-        while(!playerIsDeath && Time.time <= (tmpTime + tmpValue))
+        while(!playerIsDeath && Time.time <= (tmpTime + highJumpTime))
         	yield return null;
         
         jumpSpeed -= highJumpRatio;
@@ -1620,12 +1600,9 @@ public class Player : MonoBehaviour
 
        	Transform clone = (Transform) Instantiate(rocketFloor, myTransform.position, Quaternion.identity);
 
-        float tmpValue;
-        tmpValue = rocketTime;
-        
         float tmpTime = Time.time;
         
-        while(!playerIsDeath && Time.time <= (tmpTime + tmpValue))
+        while(!playerIsDeath && Time.time <= (tmpTime + rocketTime))
         	yield return null;
 
        Destroy(clone.gameObject);
@@ -1741,9 +1718,8 @@ public class Player : MonoBehaviour
 	 		tmpTeleUpDwn.tag = "Teleport Off";
 	 		tmpTeleUpTr.tag = "Teleport Off";
 	 		
-	 		var mypasTrans = myTransform.position.y;
 	 		var v3vec = myTransform.position;
-	 		v3vec.y = mypasTrans + 1;
+	 		v3vec.y = myTransform.position.y + 1;
 	 		myTransform.position = v3vec;
 			Instantiate(teleportPostEffect, myTransform.position, myTransform.rotation);
 
@@ -1757,9 +1733,8 @@ public class Player : MonoBehaviour
 	 		tmpTeleUpTr.tag = "Teleport Off";
 	 		tmpTeleUpDwn.tag = "Teleport Off";
 	 		myTransform.position = tmpTeleUpDwn.position;
-	 		var mypasTrans = myTransform.position.y;
 	 		var v3vec = myTransform.position;
-	 		v3vec.y = mypasTrans + 1;
+	 		v3vec.y = myTransform.position.y + 1;
 	 		myTransform.position = v3vec;
 			Instantiate(teleportPostEffect, myTransform.position, myTransform.rotation);
 		}
@@ -1768,11 +1743,9 @@ public class Player : MonoBehaviour
 		// pair from firing again during that time.
 		playerStates ["Teleport"] = false;
         
-        float tmpValue;
-        tmpValue = 5;
         float tmpTime = Time.time;
         
-        while(!playerIsDeath && Time.time <= (tmpTime + tmpValue))
+        while(!playerIsDeath && Time.time <= (tmpTime + 5))
         	yield return null;
         
 		
@@ -1861,10 +1834,9 @@ public class Player : MonoBehaviour
         {
         	print("1");
         	myTransform.position = lastPosTrans.position;
-        	var vectblepos2 = lastPosTrans.position.y + 3.5f;
-        	var bkhg3 = myTransform.position;
-        	bkhg3.y = vectblepos2;
-        	myTransform.position = bkhg3;
+        	var respawnPos = myTransform.position;
+        	respawnPos.y = lastPosTrans.position.y + 3.5f;
+        	myTransform.position = respawnPos;
         }
         else if(gmManager.enabled)
         {
@@ -1873,10 +1845,9 @@ public class Player : MonoBehaviour
  	       		{
  	       				print("2");
 		            	myTransform.position = lastPosTrans.position;
-			        	var vectblepos = lastPosTrans.position.y + 3.5f;
-		        		var bkhg = myTransform.position;
-		        		bkhg.y = vectblepos;
-		        		myTransform.position = bkhg;
+		        		var respawnPos = myTransform.position;
+		        		respawnPos.y = lastPosTrans.position.y + 3.5f;
+		        		myTransform.position = respawnPos;
  	       		}
  	       		else
  	       		{
@@ -1901,20 +1872,17 @@ public class Player : MonoBehaviour
 					       		break;
 					       	}
 			       	   }
-					var vectblepos = (float) gmManager.mainFloorList[i].position.x;
-		        	var bkhg = myTransform.position;
-		        	bkhg.x = vectblepos;
-		        	myTransform.position = bkhg;
+		        	var respawnPos = myTransform.position;
+		        	respawnPos.x = gmManager.mainFloorList[i].position.x;
+		        	myTransform.position = respawnPos;
 		        	
-		        	vectblepos = (float) gmManager.mainFloorList[i].position.y + 2.8f;
-		        	bkhg = myTransform.position;
-		        	bkhg.y = vectblepos;
-		        	myTransform.position = bkhg;
+		        	respawnPos = myTransform.position;
+		        	respawnPos.y = gmManager.mainFloorList[i].position.y + 2.8f;
+		        	myTransform.position = respawnPos;
 		        	
-		        	vectblepos = (float) gmManager.mainFloorList[i].position.z;
-		        	bkhg = myTransform.position;
-		        	bkhg.z = vectblepos;
-		        	myTransform.position = bkhg;
+		        	respawnPos = myTransform.position;
+		        	respawnPos.z = gmManager.mainFloorList[i].position.z;
+		        	myTransform.position = respawnPos;
 		        }
         }
         

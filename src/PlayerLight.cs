@@ -19,17 +19,13 @@ public class PlayerLight : MonoBehaviour
 	/// </summary>
 	public virtual void LateUpdate()
 	{
-		float x;
 		Vector3 vector;
-		float z;
 		Vector3 vector2;
-		x = this.playerTransform.position.x;
 		vector = this.transform.position;
-		vector.x = x;
+		vector.x = this.playerTransform.position.x;
 		this.transform.position = vector;
-		z = this.playerTransform.position.z;
 		vector2 = this.transform.position;
-		vector2.z = z;
+		vector2.z = this.playerTransform.position.z;
 		this.transform.position = vector2;
 	}
 

@@ -16,24 +16,18 @@ public class Rocket : MonoBehaviour
 
 	public virtual void Update()
 	{
-		float x;
 		Vector3 vector;
-		float y;
 		Vector3 vector2;
-		float z;
 		Vector3 vector3;
-		x = this.rocketPlacerTransform.position.x;
 		vector = this.transform.position;
-		vector.x = x;
+		vector.x = this.rocketPlacerTransform.position.x;
 		this.transform.position = vector;
 		// The 0.2 offset keeps the rocket slightly below the player's origin.
-		y = this.rocketPlacerTransform.position.y - 0.2f;
 		vector2 = this.transform.position;
-		vector2.y = y;
+		vector2.y = this.rocketPlacerTransform.position.y - 0.2f;
 		this.transform.position = vector2;
-		z = this.rocketPlacerTransform.position.z;
 		vector3 = this.transform.position;
-		vector3.z = z;
+		vector3.z = this.rocketPlacerTransform.position.z;
 		this.transform.position = vector3;
 	}
 

@@ -12,7 +12,7 @@ public class GameManager : MonoBehaviour {
 	private float tweenTime;
 	private int tweenFloor;
 	private float tweenRepeat;
-	private float tweenKnock;
+	private float lastTweenTime;
 	
 	// Use this for initialization
 	public void Start () {
@@ -24,7 +24,7 @@ public class GameManager : MonoBehaviour {
 		mainFloor = GameObject.FindWithTag("Main Floor").transform;
 		foreach (Transform tr in mainFloor)
 		  mainFloorList.Add(tr);
-	    tweenKnock = Time.time;
+	    lastTweenTime = Time.time;
 		// Sorted by x so the front of the list holds the leftmost tiles, the ones the player has
 		// left behind first.
 		mainFloorList.Sort(new Comparison<Transform>(CompareTransforms));
@@ -45,7 +45,7 @@ public class GameManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	public void LateUpdate () {
-		if (Time.time > tweenKnock + tweenRepeat)
+		if (Time.time > lastTweenTime + tweenRepeat)
 			ApplyTween();
 	}
 	
@@ -54,31 +54,31 @@ public class GameManager : MonoBehaviour {
 		if (mainFloorList.Count > 12) {
 			for (int i = 0; i < tweenFloor && i < mainFloorList.Count; i++)
 			  {
-				Transform temp = mainFloorList[0];
+				Transform tile = mainFloorList[0];
 				mainFloorList.RemoveAt(0);
-				if (  temp.gameObject.tag == "Teleport Main")
+				if (  tile.gameObject.tag == "Teleport Main")
 				   {
-					Destroy(temp.gameObject);
+					Destroy(tile.gameObject);
 				   }
 				else
 				{
 					// Tiles more than 25 units behind the player, or not drawn, are destroyed at
 					// once instead of tumbling.
-					if (playerTransform.position.x - temp.position.x > 25
-						|| temp.renderer.enabled == false) {
-						Destroy(temp.gameObject);
+					if (playerTransform.position.x - tile.position.x > 25
+						|| tile.renderer.enabled == false) {
+						Destroy(tile.gameObject);
 					} else {
 						TweenParms parms = new TweenParms();
-						parms.Prop("position",new Vector3(temp.position.x - 4, temp.position.y - 2, temp.position.z));
-						parms.Prop("rotation",new Vector3(temp.rotation.x + 50.0f,temp.rotation.y + 50.0f,temp.rotation.z + 50.0f));
+						parms.Prop("position",new Vector3(tile.position.x - 4, tile.position.y - 2, tile.position.z));
+						parms.Prop("rotation",new Vector3(tile.rotation.x + 50.0f,tile.rotation.y + 50.0f,tile.rotation.z + 50.0f));
 						// The tile's game object is passed along so the callback can destroy it
 						// when the tumble ends.
-						HOTween.To(temp, tweenTime, parms.OnComplete(OnTweenComplete,temp.gameObject));
+						HOTween.To(tile, tweenTime, parms.OnComplete(OnTweenComplete,tile.gameObject));
 					}
 				}
 			  }
 		  }
-		tweenKnock = Time.time;
+		lastTweenTime = Time.time;
 	}
 	
 	public void OnTweenComplete (TweenEvent e) {

@@ -104,13 +104,13 @@ public class LevelSelectMenu : MonoBehaviour
 			
 			// Each entry reads "unlocked,variant,..."; only the first two fields are used here,
 			// and an entry must hold at least two fields once the first is "1".
-			string[] localArr = levelMenuArr[i].Split(char.Parse(","));
+			string[] levelState = levelMenuArr[i].Split(char.Parse(","));
 			
 			// An unlocked entry whose second field is neither "0" nor "1" draws nothing yet still
 			// advances the column, leaving a gap.
-			if (localArr[0] == "1")
+			if (levelState[0] == "1")
 			{
-				if (localArr[1] == "0")
+				if (levelState[1] == "0")
 				{
 					GUI.DrawTexture(rect, levelImage0);
 					GUI.Label(rect, (i+1).ToString());
@@ -126,7 +126,7 @@ public class LevelSelectMenu : MonoBehaviour
 							Application.LoadLevel("Loading Scene");
 					}
 				}
-				else if (localArr[1] == "1")
+				else if (levelState[1] == "1")
 				{
 					GUI.DrawTexture(rect, levelImage1);
 					GUI.Label(rect, (i+1).ToString());

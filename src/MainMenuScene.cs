@@ -237,17 +237,17 @@ public class MainMenuScene : MonoBehaviour
 				else 
 					mainSkin2.normal.textColor = Color.green;
 				
-				float localVar = UnityScript.Lang.UnityBuiltins.parseFloat(scoreArray[i]);
+				float scoreValue = UnityScript.Lang.UnityBuiltins.parseFloat(scoreArray[i]);
 				
 				// Pads names so the colons line up; for example a 5-character name is padded to 22
 				// characters. A name longer than 27 characters gives a negative width, which
 				// PadRight rejects.
-				int padVar = 27 - scoreNameArray[i].Length;
+				int padWidth = 27 - scoreNameArray[i].Length;
 				// A stored score of 0 means an empty slot and is shown as "--".
-				if(localVar == 0)
-					GUI.Label(scoreLabelRect, scoreNameArray[i].PadRight(padVar) + " : " + "--", mainSkin2);
+				if(scoreValue == 0)
+					GUI.Label(scoreLabelRect, scoreNameArray[i].PadRight(padWidth) + " : " + "--", mainSkin2);
 				else
-					GUI.Label(scoreLabelRect, scoreNameArray[i].PadRight(padVar) + " : " + localVar.ToString("F1"), mainSkin2);
+					GUI.Label(scoreLabelRect, scoreNameArray[i].PadRight(padWidth) + " : " + scoreValue.ToString("F1"), mainSkin2);
 			
 				scoreLabelRect.y += labelHeight * 1.5f;
 			

@@ -1262,14 +1262,14 @@ public class Player : MonoBehaviour
   	/// Adds a Shield entry to the HUD list and shows the shield mesh until the time runs out or the
   	/// player dies. A null hit means no tile is consumed (level start and respawn).
   	/// </summary>
-  	public virtual IEnumerator ShieldToggleFunc(float tmpValue, Transform hit)
+  	public virtual IEnumerator ShieldToggleFunc(float duration, Transform hit)
   	{
   		shieldToggle = true;
   		
   		stInf = new StateInfo();
 		stInf.infoName = "Shield";
-		stInf.infoDisplayTime = tmpValue;
-		stInf.infoFullDisplayTime = tmpValue;
+		stInf.infoDisplayTime = duration;
+		stInf.infoFullDisplayTime = duration;
 		stInf.infoTexture = shieldTexture;
 		stateInfoList.Add(stInf);
   		if(hit)
@@ -1282,7 +1282,7 @@ public class Player : MonoBehaviour
 			
 		// Every timed effect waits with this pattern, so a death ends it at once and its changes
 		// are undone.
-		while(!playerIsDeath && Time.time <= tmpTime + tmpValue)
+		while(!playerIsDeath && Time.time <= tmpTime + duration)
 			yield return null;
 			
 		shieldObject.renderer.enabled = false;
@@ -1705,17 +1705,17 @@ public class Player : MonoBehaviour
     	playerStates ["Teleport"] = true;
 		
 		var tmpTeleUpTr = hit.parent.GetChild(0);
-		var tmpTeleUpDwn = hit.parent.GetChild(1);
+		var tmpTeleDwnTr = hit.parent.GetChild(1);
 		
 		//If obstacle is equal up
 		if(tmpTeleUpTr.transform != hit.transform)
 		{
 	 		tmpTeleUpTr.renderer.materials = new [] {normalMaterial, teleportOffMat};
-	 		tmpTeleUpDwn.renderer.materials = new [] {normalMaterial, teleportOffMat};
+	 		tmpTeleDwnTr.renderer.materials = new [] {normalMaterial, teleportOffMat};
 	 		
 	 		myTransform.position = tmpTeleUpTr.position;
 	 		
-	 		tmpTeleUpDwn.tag = "Teleport Off";
+	 		tmpTeleDwnTr.tag = "Teleport Off";
 	 		tmpTeleUpTr.tag = "Teleport Off";
 	 		
 	 		var v3vec = myTransform.position;
@@ -1728,11 +1728,11 @@ public class Player : MonoBehaviour
 		else
 		{
 	 		tmpTeleUpTr.renderer.materials = new [] {normalMaterial, teleportOffMat};
-	 		tmpTeleUpDwn.renderer.materials = new [] {normalMaterial, teleportOffMat};
+	 		tmpTeleDwnTr.renderer.materials = new [] {normalMaterial, teleportOffMat};
 	 		
 	 		tmpTeleUpTr.tag = "Teleport Off";
-	 		tmpTeleUpDwn.tag = "Teleport Off";
-	 		myTransform.position = tmpTeleUpDwn.position;
+	 		tmpTeleDwnTr.tag = "Teleport Off";
+	 		myTransform.position = tmpTeleDwnTr.position;
 	 		var v3vec = myTransform.position;
 	 		v3vec.y = myTransform.position.y + 1;
 	 		myTransform.position = v3vec;
@@ -1752,9 +1752,9 @@ public class Player : MonoBehaviour
 		if(tmpTeleUpTr)
 		{
 			tmpTeleUpTr.renderer.materials = new [] {normalMaterial, teleportMat};
-			tmpTeleUpDwn.renderer.materials = new [] {normalMaterial, teleportMat};
+			tmpTeleDwnTr.renderer.materials = new [] {normalMaterial, teleportMat};
 			
-			tmpTeleUpDwn.tag = "Teleport";
+			tmpTeleDwnTr.tag = "Teleport";
 			tmpTeleUpTr.tag = "Teleport";
 		}
     }

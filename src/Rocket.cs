@@ -7,11 +7,11 @@ using System;
 [Serializable]
 public class Rocket : MonoBehaviour
 {
-	private Transform rocketPlacerTransform;
+	private Transform playerTransform;
 
 	public virtual void Start()
 	{
-		this.rocketPlacerTransform = GameObject.FindWithTag("Player").transform;
+		this.playerTransform = GameObject.FindWithTag("Player").transform;
 	}
 
 	public virtual void Update()
@@ -20,14 +20,14 @@ public class Rocket : MonoBehaviour
 		Vector3 vector2;
 		Vector3 vector3;
 		vector = this.transform.position;
-		vector.x = this.rocketPlacerTransform.position.x;
+		vector.x = this.playerTransform.position.x;
 		this.transform.position = vector;
 		// The 0.2 offset keeps the rocket slightly below the player's origin.
 		vector2 = this.transform.position;
-		vector2.y = this.rocketPlacerTransform.position.y - 0.2f;
+		vector2.y = this.playerTransform.position.y - 0.2f;
 		this.transform.position = vector2;
 		vector3 = this.transform.position;
-		vector3.z = this.rocketPlacerTransform.position.z;
+		vector3.z = this.playerTransform.position.z;
 		this.transform.position = vector3;
 	}
 

@@ -39,7 +39,7 @@ public class Soldier : MonoBehaviour
 
 	public virtual void LateUpdate()
 	{
-		Quaternion rhs;
+		Quaternion targetRotation;
 		// Positive dist means the soldier is ahead of the player on x.
 		this.dist = this.thisTransform.position.x - this.playerTransform.position.x;
 		// The soldier only turns and fires while it is less than 30 units ahead and less than 10
@@ -52,10 +52,10 @@ public class Soldier : MonoBehaviour
 		this.currentTime = Time.time;
 		// The extra 180° yaw turns the look rotation around, so the model's -z side faces the
 		// player.
-		rhs = Quaternion.LookRotation(this.playerTransform.position - this.thisTransform.position) * Quaternion.Euler(0, 180, 0);
+		targetRotation = Quaternion.LookRotation(this.playerTransform.position - this.thisTransform.position) * Quaternion.Euler(0, 180, 0);
 		// Eases toward the target; with a speed of 3 at 60 fps, each frame covers 5% of the
 		// remaining angle.
-		this.thisTransform.rotation = Quaternion.Lerp(this.thisTransform.rotation, rhs, this.rotationSpeed * this.deltaTime);
+		this.thisTransform.rotation = Quaternion.Lerp(this.thisTransform.rotation, targetRotation, this.rotationSpeed * this.deltaTime);
 		// Fires at most once every callTime seconds. The timer starts in Start, so the first shot
 		// comes at least callTime seconds after spawn.
 		if (this.currentTime <= this.time + this.callTime)

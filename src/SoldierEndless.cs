@@ -36,7 +36,7 @@ public class SoldierEndless : MonoBehaviour
 
 	public virtual void LateUpdate()
 	{
-		Quaternion rhs;
+		Quaternion targetRotation;
 		this.dist = this.thisTransform.position.x - PlayerEndless.playerStaticTransform.position.x;
 		if (this.dist >= 30 || this.dist <= -10)
 		{
@@ -52,8 +52,8 @@ public class SoldierEndless : MonoBehaviour
 		}
 		this.deltaTime = Time.deltaTime;
 		this.currentTime = Time.time;
-		rhs = Quaternion.LookRotation(PlayerEndless.playerStaticTransform.position - this.thisTransform.position) * Quaternion.Euler(0, 180, 0);
-		this.thisTransform.rotation = Quaternion.Lerp(this.thisTransform.rotation, rhs, this.rotationSpeed * this.deltaTime);
+		targetRotation = Quaternion.LookRotation(PlayerEndless.playerStaticTransform.position - this.thisTransform.position) * Quaternion.Euler(0, 180, 0);
+		this.thisTransform.rotation = Quaternion.Lerp(this.thisTransform.rotation, targetRotation, this.rotationSpeed * this.deltaTime);
 		if (this.currentTime <= this.time + this.callTimePrivate)
 		{
 			return;

@@ -84,7 +84,7 @@ public class GameManager : MonoBehaviour {
 	public void OnTweenComplete (TweenEvent e) {
 		// OnComplete parameters arrive as an object array; the first entry is the tile's game
 		// object.
-		Destroy((UnityEngine.Object) ((object[]) e.parms)[0]);
+		Destroy((UnityEngine.Object) e.parms[0]);
 	}
 	
 	static int CompareTransforms(Transform x, Transform y)

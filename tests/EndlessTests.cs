@@ -1,4 +1,4 @@
-// Job 15 (Endless) through the example's scenes: run, pooled enemies, coins, pause, the board.
+// Endless through the example's scenes: run, pooled enemies, coins, pause, the board.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

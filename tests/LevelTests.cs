@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 6–14 and 16: playing "Level 1" as the example builds it.</summary>
+/// <summary>Playing "Level 1" as the example builds it.</summary>
 public class LevelTests : System.IDisposable
 {
 	Player player;
